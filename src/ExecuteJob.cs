@@ -12,7 +12,7 @@ namespace PriviRo
     /// </summary>
     public class ExecuteJob : IJob
     {
-        public void Execute(IJobExecutionContext context)
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             Stopwatch sw = new Stopwatch();
             sw.Start();
@@ -40,6 +40,7 @@ namespace PriviRo
                 // seconds logs as 15.
                 Log(string.Format("Exe :{0} Parametre:{1} Süre:{2}",prs.StartInfo.FileName,prs.StartInfo.Arguments,sw.Elapsed.Seconds));
             }
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         #region Log kayıtları

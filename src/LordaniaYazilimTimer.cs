@@ -27,7 +27,7 @@ namespace PriviRo
             reader.Close();
 
             ISchedulerFactory sf = new StdSchedulerFactory();
-            sched = sf.GetScheduler();
+            sched = sf.GetScheduler().Result;
             sched.Start();
             // A file with no Task elements leaves the scheduler running with no jobs.
             if (Job.Task.Count > 0)
@@ -52,7 +52,7 @@ namespace PriviRo
                                .Build();
 
 
-                    sched.ScheduleJob(job, trigger);
+                    sched.ScheduleJob(job, trigger).Wait();
                 }
             }
         }
