@@ -15,6 +15,8 @@ namespace PriviRo
 
         private void InitializeComponent()
         {
+            this.CanPauseAndContinue = true;
+            this.CanShutdown = true;
             this.ServiceName = "LordaniaYazilimTimer";
         }
     }

@@ -96,5 +96,22 @@ namespace PriviRo.Tests
                 Assert.Equal(0, service.Host.ExitCode);
             }
         }
+
+        [Fact]
+        public void PauseHoldsLaunchesAndContinueResumesThem()
+        {
+            var launched = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            using (var service = new Service(Service.Task("A", "/usr/bin/touch", launched, 1)))
+            {
+                Assert.True(Service.Within(30, () => File.Exists(launched)));
+                service.Signal("USR1");
+                Thread.Sleep(1000);
+                File.Delete(launched);
+                Assert.False(Service.Within(65, () => File.Exists(launched)));
+                service.Signal("USR2");
+                Assert.True(Service.Within(70, () => File.Exists(launched)));
+                File.Delete(launched);
+            }
+        }
     }
 }
