@@ -86,6 +86,17 @@ namespace PriviRo.Tests
         }
 
         [Fact]
+        public void DuplicateTaskNameStopsTheStart()
+        {
+            using (var service = new Service(Service.Task("A", "/bin/true", ""), Service.Task("A", "/usr/bin/touch", "later")))
+            {
+                Assert.True(service.Host.WaitForExit(30000));
+                Assert.NotEqual(0, service.Host.ExitCode);
+                Assert.False(File.Exists(service.Beside("later")));
+            }
+        }
+
+        [Fact]
         public void TermStopsTheService()
         {
             using (var service = new Service(Service.Task("A", "/bin/true", "")))
