@@ -62,15 +62,11 @@ namespace PriviRo.Tests
         [Fact]
         public void StartLaunchesEveryTaskAndLogsTheLaunch()
         {
-            var a = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            var b = a + "b";
-            using (var service = new Service(Service.Task("A", "/usr/bin/touch", a), Service.Task("B", "/usr/bin/touch", b)))
+            using (var service = new Service(Service.Task("A", "/usr/bin/touch", "a"), Service.Task("B", "/usr/bin/touch", "b")))
             {
-                Assert.True(Service.Within(30, () => File.Exists(a) && File.Exists(b)));
-                Assert.Matches(@"^\d\d:\d\d:\d\d =>Exe :/usr/bin/touch Parametre:" + a + "b? Süre:\\d+$",
+                Assert.True(Service.Within(30, () => File.Exists(service.Beside("a")) && File.Exists(service.Beside("b"))));
+                Assert.Matches(@"^\d\d:\d\d:\d\d =>Exe :/usr/bin/touch Parametre:[ab] Süre:\d+$",
                     File.ReadAllText(service.Beside("log.txt")).TrimEnd());
-                File.Delete(a);
-                File.Delete(b);
             }
         }
 
@@ -111,9 +107,9 @@ namespace PriviRo.Tests
         [Fact]
         public void PauseHoldsLaunchesAndContinueResumesThem()
         {
-            var launched = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            using (var service = new Service(Service.Task("A", "/usr/bin/touch", launched, 1)))
+            using (var service = new Service(Service.Task("A", "/usr/bin/touch", "launched", 1)))
             {
+                var launched = service.Beside("launched");
                 Assert.True(Service.Within(30, () => File.Exists(launched)));
                 service.Signal("USR1");
                 Thread.Sleep(1000);
@@ -121,7 +117,6 @@ namespace PriviRo.Tests
                 Assert.False(Service.Within(65, () => File.Exists(launched)));
                 service.Signal("USR2");
                 Assert.True(Service.Within(70, () => File.Exists(launched)));
-                File.Delete(launched);
             }
         }
     }
