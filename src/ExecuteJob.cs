@@ -12,6 +12,10 @@ namespace PriviRo
     /// </summary>
     public class ExecuteJob : IJob
     {
+        // Jobs fire on several Quartz threads at once, and a second writer can't open a log file
+        // that another holds, so the writes take turns.
+        static readonly object logLock = new object();
+
         public System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             Stopwatch sw = new Stopwatch();
@@ -39,6 +43,7 @@ namespace PriviRo
                 // Runs even when the launch failed. Seconds is only the seconds component, so 75
                 // seconds logs as 15.
                 Log(string.Format("Exe :{0} Parametre:{1} Süre:{2}",prs.StartInfo.FileName,prs.StartInfo.Arguments,sw.Elapsed.Seconds));
+                prs.Dispose();
             }
             return System.Threading.Tasks.Task.CompletedTask;
         }
@@ -51,6 +56,7 @@ namespace PriviRo
             string time=DateTime.Now.ToString("HH:mm:ss");
             string message = time+" =>"+ msj;
             // Append is false, so each write replaces the file and only the latest error is kept.
+            lock (logLock)
             using (System.IO.StreamWriter file =
             new System.IO.StreamWriter(path, false))
             {
@@ -65,6 +71,7 @@ namespace PriviRo
             string message =time+" =>"+ msj;
             // Like the error log, this overwrites the file, so log.txt holds only the most recent
             // launch.
+            lock (logLock)
             using (System.IO.StreamWriter file =
             new System.IO.StreamWriter(path, false))
             {

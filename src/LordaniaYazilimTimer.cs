@@ -22,9 +22,11 @@ namespace PriviRo
             // which for a service is usually the system folder.
             string Path = System.IO.Path.Combine(new System.IO.FileInfo(Assembly.GetEntryAssembly().Location).DirectoryName.ToString(), "Schedule.xml");
             XmlSerializer serializer = new XmlSerializer(typeof(Tasks));
-            StreamReader reader = new StreamReader(Path);
-            var Job = (Tasks)serializer.Deserialize(reader);
-            reader.Close();
+            Tasks Job;
+            using (StreamReader reader = new StreamReader(Path))
+            {
+                Job = (Tasks)serializer.Deserialize(reader);
+            }
 
             ISchedulerFactory sf = new StdSchedulerFactory();
             sched = sf.GetScheduler().Result;
