@@ -20,7 +20,7 @@ namespace PriviRo
         {
             // The schedule file is looked up beside the executable, not in the working directory,
             // which for a service is usually the system folder.
-            string Path = System.IO.Path.Combine(new System.IO.FileInfo(Assembly.GetEntryAssembly().Location).DirectoryName.ToString(), "Schedule.xml");
+            string Path = System.IO.Path.Combine(new System.IO.FileInfo(Assembly.GetEntryAssembly().Location).DirectoryName, "Schedule.xml");
             XmlSerializer serializer = new XmlSerializer(typeof(Tasks));
             Tasks Job;
             using (StreamReader reader = new StreamReader(Path))
